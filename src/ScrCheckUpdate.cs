@@ -7,6 +7,8 @@ using UnityEngine.SceneManagement;
 public class ScrCheckUpdate : MonoBehaviour
 {
     public GameObject panelNotice;
+    // The address page; a setting, as the editor keeps it.
+    public string url = "http://203.0.113.10:8080/ninja/ip2.html";
     private string sv = "";
     void Awake()
     {
@@ -32,7 +34,7 @@ public class ScrCheckUpdate : MonoBehaviour
         if (sv == "")
         {
             panelNotice.SetActive(false);
-            using (UnityWebRequest webRequest = UnityWebRequest.Get("http://203.0.113.10:8080/ninja/ip2.html"))
+            using (UnityWebRequest webRequest = UnityWebRequest.Get(url))
             {
                 // Request and wait for the desired page.
                 yield return webRequest.SendWebRequest();

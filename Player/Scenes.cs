@@ -1,0 +1,68 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Text.RegularExpressions;
+using UnityEngine;
+
+// The scenes, one layout line each: objects by name, `a(b c)` puts b and c inside a, `-a` starts inactive,
+// `field=value` sets a setting of the script it stands in. An object named after a script carries it.
+// Every public field of a script that the line does not name is made under the script's object.
+public static class Scenes
+{
+    public static readonly Dictionary<string, string> Layouts = new Dictionary<string, string>
+    {
+        ["SceneCheckUpdate"] = "ScrCheckUpdate(url=http://127.0.0.1:8080/ninja/ip2.html -panelNotice) AudioPlayerManager",
+        ["SceneMain"] = "ScrMain(ToScene Swiper -btnEnter1 -btnEnter2 -btnEnter3 -btnEnter4 -btnEnter5 -panelHouse2(btnClosePanel2)"
+            + " -panelHouse3(btnClosePanel3) -panelHouse4(txtTimeEnergy) -panelHouse5(txtTimeBP) -panelNotice(txtNotice)"
+            + " -panelTool -panelHideTool -panelActivity -panelHideActivity -panelEvent(txtNoticeEvent))",
+        ["SceneHouse1"] = "ScrHouse1(btn1(img1) -btn2(img2) -btn3(img3) -btn4(img4))",
+        ["SceneGallery"] = "ScrGallery(-btnNinja btnEquip panelNinja(panel(item(txtName))) -panelEquip(panel2(item2(txtName2))))",
+        ["SceneSetting"] = "ScrSetting(-panelNotice(txtNotice))",
+    };
+
+    public static void Build(string scene)
+    {
+        List<GameObject> made = new List<GameObject>();
+        Stack<GameObject> open = new Stack<GameObject>();
+        GameObject last = null;
+        foreach (Match token in Regex.Matches(Layouts[scene], @"[()]|[^\s()]+"))
+        {
+            string word = token.Value;
+            if (word == "(") open.Push(last);
+            else if (word == ")") open.Pop();
+            else if (word.Contains('='))
+            {
+                string[] pair = word.Split('=', 2);
+                MonoBehaviour script = open.Peek().GetComponent<MonoBehaviour>();
+                script.GetType().GetField(pair[0]).SetValue(script, pair[1]);
+            }
+            else
+            {
+                last = new GameObject(word.TrimStart('-'));
+                if (open.Count > 0) last.transform.SetParent(open.Peek().transform, false);
+                if (word.StartsWith("-")) last.SetActive(false);
+                Type type = typeof(ScrMain).Assembly.GetType(last.name);
+                if (type != null && type.IsSubclassOf(typeof(MonoBehaviour))) last.GetComponent(type);
+                made.Add(last);
+            }
+        }
+        foreach (GameObject go in made.ToArray())
+        {
+            foreach (MonoBehaviour script in go.GetComponents<MonoBehaviour>())
+            {
+                foreach (FieldInfo field in script.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+                {
+                    if (field.FieldType != typeof(GameObject) && !field.FieldType.IsSubclassOf(typeof(Component))) continue;
+                    GameObject target = made.Find(o => o.name == field.Name);
+                    if (target == null)
+                    {
+                        target = new GameObject(field.Name);
+                        target.transform.SetParent(script.transform, false);
+                        made.Add(target);
+                    }
+                    field.SetValue(script, field.FieldType == typeof(GameObject) ? target : target.GetComponent(field.FieldType));
+                }
+            }
+        }
+    }
+}
