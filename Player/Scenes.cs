@@ -12,6 +12,11 @@ public static class Scenes
     public static readonly Dictionary<string, string> Layouts = new Dictionary<string, string>
     {
         ["SceneCheckUpdate"] = "ScrCheckUpdate(url=http://127.0.0.1:8080/ninja/ip2.html -panelNotice) AudioPlayerManager",
+        ["SceneLogin"] = "ScrLogin(panelLogin(ipfUNameL ipfPassL tglRememberL btnLoginL btnRegisterL btnFogotL) -panelFogot(btnLoginF)"
+            + " -panelRegister(ipfUNameR ipfPassR ipfPass2R btnRegisterR btnLoginR) -panelNotice(txtNotice))",
+        ["SceneSelectSv"] = "ScrSelectSv(panelSv(drdServer btnSelect btnToChangePass)"
+            + " -panelChangePass(ipfOldPass ipfNewPass ipfNewPass2 btnChangePass btnBack) -panelNotice(txtNotice))",
+        ["SceneNewUser"] = "ScrNewUser(ipfName btnNewUser btnBack -panelNotice(txtNotice))",
         ["SceneMain"] = "ScrMain(ToScene Swiper -btnEnter1 -btnEnter2 -btnEnter3 -btnEnter4 -btnEnter5 -panelHouse2(btnClosePanel2)"
             + " -panelHouse3(btnClosePanel3) -panelHouse4(txtTimeEnergy) -panelHouse5(txtTimeBP) -panelNotice(txtNotice)"
             + " -panelTool -panelHideTool -panelActivity -panelHideActivity -panelEvent(txtNoticeEvent))",

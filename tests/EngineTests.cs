@@ -7,12 +7,15 @@ public class EngineTests
     [Fact]
     public void StartWithoutServerShowsNoticeAndRetries()
     {
-        Game.Start();
+        Game.Start(page: false);
         Assert.True(Game.Active("panelNotice"));
         Game.Find("panelNotice").SetActive(false);
         Game.Run("call ScrCheckUpdate.retry");
         Assert.True(Game.Active("panelNotice"));
         Assert.Contains("panelNotice", Game.Run("show"));
+        Server.Start(page: true);
+        Game.Run("call ScrCheckUpdate.retry");
+        Assert.NotNull(Player.FindScript("ScrLogin"));
     }
 
     [Fact]

@@ -10,11 +10,35 @@ using Xunit;
 // Starts the game as Player does and acts through its commands.
 static class Game
 {
-    public static void Start(bool keepPrefs = false)
+    /// <summary>Starts the game; the servers' stand-in runs in-process, its address page only when page is true.</summary>
+    public static void Start(bool keepPrefs = false, bool page = true)
     {
+        Server.Start(page);
         if (!keepPrefs) File.Delete(Path.Combine(AppContext.BaseDirectory, "PlayerPrefs.txt"));
         Player.Start();
     }
+
+    public static string NewName() { return "u" + Guid.NewGuid().ToString("N").Substring(0, 10); }
+
+    public static void Register(string name, string pass)
+    {
+        Run("click btnRegisterL", "type ipfUNameR " + name, "type ipfPassR " + pass, "type ipfPass2R " + pass, "click btnRegisterR");
+    }
+
+    public static void Login(string name, string pass) { Run("type ipfUNameL " + name, "type ipfPassL " + pass, "click btnLoginL"); }
+
+    /// <summary>A new account with a new character of the same name on the given server, ending on SceneMain.</summary>
+    public static string NewCharacter(int server = 0)
+    {
+        string name = NewName();
+        Start();
+        Register(name, "pw");
+        Login(name, "pw");
+        Run("choose drdServer " + server, "click btnSelect", "type ipfName " + name, "click btnNewUser");
+        return name;
+    }
+
+    public static string Notice() { return Get<UnityEngine.UI.Text>("txtNotice").text; }
 
     public static string Run(params string[] commands)
     {

@@ -19,6 +19,7 @@ namespace ConnectSv
             // sv must hold only the server and database part; credentials are appended. A failed
             // open here is not caught.
             conStr = sv + "; User ID=player; Password=YOUR_DB_PASSWORD;";
+            CloseConnect();
             OpenConnect();
         }
 
