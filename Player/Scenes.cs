@@ -22,7 +22,8 @@ public static class Scenes
             + " -panelTool -panelHideTool -panelActivity -panelHideActivity -panelEvent(txtNoticeEvent))",
         ["SceneHouse1"] = "ScrHouse1(btn1(img1) -btn2(img2) -btn3(img3) -btn4(img4))",
         ["SceneGallery"] = "ScrGallery(-btnNinja btnEquip panelNinja(panel(item(txtName))) -panelEquip(panel2(item2(txtName2))))",
-        ["SceneSetting"] = "ScrSetting(-panelNotice(txtNotice))",
+        ["SceneSetting"] = "ScrSetting(Music1 Music2 ipfCode btnCode -panelNotice(txtNotice))",
+        ["SceneInfo"] = "ScrInfo",
     };
 
     public static void Build(string scene)

@@ -129,6 +129,7 @@ public static class Server
         }
         catch (Exception e)
         {
+            Console.Error.WriteLine("GameServer: " + e.Message);
             return Tds.Error(e.Message);
         }
     }

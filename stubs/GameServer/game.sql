@@ -13,6 +13,9 @@ CREATE TABLE Unit (Id INTEGER PRIMARY KEY, CharId INTEGER, Type INTEGER, Name TE
 -- Type: 1 battle, 2 system, 3 chat (S1 sent it).
 CREATE TABLE Mail (Id INTEGER PRIMARY KEY, Type INTEGER, Owner INTEGER, S1 INTEGER,
     CreatedAt TEXT DEFAULT (datetime('now', 'localtime')), Content TEXT);
+CREATE TABLE Setting (Notice TEXT);
+CREATE TABLE Code (Code TEXT PRIMARY KEY, Gold INTEGER, Diamond INTEGER);
+CREATE TABLE CodeUsed (CharId INTEGER, Code TEXT, PRIMARY KEY (CharId, Code));
 -- What a new character starts with.
 CREATE TABLE StarterBag (Item INTEGER, Quantity INTEGER);
 CREATE TABLE StarterUnit (Type INTEGER, Name TEXT, Info TEXT, Img TEXT, Star INTEGER, Lv INTEGER, Atk INTEGER, Def INTEGER,
@@ -20,6 +23,8 @@ CREATE TABLE StarterUnit (Type INTEGER, Name TEXT, Info TEXT, Img TEXT, Star INT
 -- A procedure's working row, emptied at its start.
 CREATE TABLE Scratch (Id INTEGER);
 
+INSERT INTO Setting VALUES ('Event: double gold from every house this week!');
+INSERT INTO Code VALUES ('WELCOME', 500, 0), ('GEMS50', 0, 50);
 INSERT INTO Item VALUES (1, 'Energy Potion', 'Restores 10 energy', 'item/1', 0), (2, 'Exp Scroll', 'Gives 50 exp', 'item/2', 0),
     (3, 'Gift Box', 'Opens into potions and scrolls', 'item/3', 1), (4, 'Ruby', 'Adds 5 attack', 'gem/1', 2),
     (5, 'Sapphire', 'Adds 5 defence', 'gem/2', 2);
