@@ -24,6 +24,14 @@ public static class Scenes
         ["SceneGallery"] = "ScrGallery(-btnNinja btnEquip panelNinja(panel(item(txtName))) -panelEquip(panel2(item2(txtName2))))",
         ["SceneSetting"] = "ScrSetting(Music1 Music2 ipfCode btnCode -panelNotice(txtNotice))",
         ["SceneInfo"] = "ScrInfo",
+        ["SceneBag"] = "ScrBag(panelItem(panel1(rootItem1(-mark1 txtId1 txtInfo1 txtName1 txtQuantity1)))"
+            + " -panelNinja(panel2(imgStar2(imgStar2Detail) rootItem2(-mark2 txtId2 txtInfo2 txtName2 txtQuantity2)))"
+            + " -panelEquip(panel3(imgStar3(imgStar3Detail) rootItem3(-mark3 txtId3 txtInfo3 txtName3 txtQuantity3)))"
+            + " -panelGem(panel4(rootItem4(-mark4 txtId4 txtInfo4 txtName4 txtQuantity4))) -panelRoot(bgReturn btnCloseReturn)"
+            + " -panelReturnRoot(txtReturnName txtReturnQuantity imgReturn) -panelSell(txtSell btnSell1 btnSell2 btnSell3 btnSellClose)"
+            + " -panelDetail(txtDetailName txtDetailLv txtDetailAtk txtDetailDef imgDetailImg imgDetailFrame imgDetailStar"
+            + " imgDetailAttribute btnCloseDetail) -panelNotice(txtNotice))",
+        ["SceneShop"] = "ScrShop(panel(rootItem(-markShop txtId txtInfo txtName txtQuantity txtPrice imgPrice)) -panelNotice(txtNotice))",
     };
 
     public static void Build(string scene)

@@ -13,6 +13,8 @@ CREATE TABLE Unit (Id INTEGER PRIMARY KEY, CharId INTEGER, Type INTEGER, Name TE
 -- Type: 1 battle, 2 system, 3 chat (S1 sent it).
 CREATE TABLE Mail (Id INTEGER PRIMARY KEY, Type INTEGER, Owner INTEGER, S1 INTEGER,
     CreatedAt TEXT DEFAULT (datetime('now', 'localtime')), Content TEXT);
+-- Currency: 'Gold' or 'Diamond'.
+CREATE TABLE Shop (Id INTEGER PRIMARY KEY, Item INTEGER, Quantity INTEGER, Price INTEGER, Currency TEXT);
 CREATE TABLE Setting (Notice TEXT);
 CREATE TABLE Code (Code TEXT PRIMARY KEY, Gold INTEGER, Diamond INTEGER);
 CREATE TABLE CodeUsed (CharId INTEGER, Code TEXT, PRIMARY KEY (CharId, Code));
@@ -28,6 +30,7 @@ INSERT INTO Code VALUES ('WELCOME', 500, 0), ('GEMS50', 0, 50);
 INSERT INTO Item VALUES (1, 'Energy Potion', 'Restores 10 energy', 'item/1', 0), (2, 'Exp Scroll', 'Gives 50 exp', 'item/2', 0),
     (3, 'Gift Box', 'Opens into potions and scrolls', 'item/3', 1), (4, 'Ruby', 'Adds 5 attack', 'gem/1', 2),
     (5, 'Sapphire', 'Adds 5 defence', 'gem/2', 2);
+INSERT INTO Shop VALUES (1, 1, 5, 200, 'Gold'), (2, 2, 2, 20, 'Diamond'), (3, 3, 1, 500, 'Diamond'), (4, 4, 1, 5000, 'Gold');
 INSERT INTO BoxReward VALUES (3, 1, 2), (3, 2, 1);
 INSERT INTO StarterBag VALUES (1, 5), (2, 3), (3, 2), (4, 4), (5, 1);
 INSERT INTO StarterUnit VALUES
