@@ -31,6 +31,19 @@ public static class Scenes
             + " -panelReturnRoot(txtReturnName txtReturnQuantity imgReturn) -panelSell(txtSell btnSell1 btnSell2 btnSell3 btnSellClose)"
             + " -panelDetail(txtDetailName txtDetailLv txtDetailAtk txtDetailDef imgDetailImg imgDetailFrame imgDetailStar"
             + " imgDetailAttribute btnCloseDetail) -panelNotice(txtNotice))",
+        ["SceneMail"] = "ScrMail(tabBattle(panelBattle(itemBattle(idBattle))) tabSystem(panelSystem(itemSystem(idSystem)))"
+            + " tabChat(panelChat(itemChat(idChat idS1 nameS1 createdAt contentChat))) -panelDetail(btnShowMail btnShowDelete btnCloseDetail)"
+            + " -panelMail(content btnSendMail btnCloseMail) -panelDelete(btnConfirm btnReject) -panelNotice(txtNotice))",
+        ["SceneChat"] = "ScrChat(-btnSv btnGuild panelSv(scrollSv(txtSv)) -panelGuild(scrollGuild(txtGuild)))",
+        ["SceneRelationship"] = "ScrRelationship(tabFriend(panelFriend(itemFriend(idFriend nameFriend lvFriend vipFriend rankFriend)))"
+            + " tabRequest(panelRequest(itemRequest(idRequest nameRequest lvRequest vipRequest rankRequest)))"
+            + " tabRival(panelRival(itemRival(idRival nameRival lvRival vipRival rankRival))) tabSearch(ipfSearch btnSearchEnter"
+            + " panelSearch(itemSearch(idUserSearch nameSearch lvSearch vipSearch rankSearch)))"
+            + " -panelDetail(btnShowMail btnShowUn btnCloseDetail) -panelMail(content btnSendMail btnCloseMail)"
+            + " -panelUnFriend(btnUnFriend1 btnUnFriend2) -panelUnRival(btnUnRival1 btnUnRival2) -panelNotice(txtNotice))",
+        ["SceneRank"] = "ScrRank(-btnRank btnPlunder panelRank("
+            + "txtMyRank txtRank1 txtRank2 txtRank3 txtRank4 txtRank5 txtRank6 txtRank7 txtRank8 txtRank9 txtRank10)"
+            + " -panelPlunder(txtMyRank2 txtRank12 txtRank22 txtRank32 txtRank42 txtRank52 txtRank62 txtRank72 txtRank82 txtRank92 txtRank102))",
         ["SceneShop"] = "ScrShop(panel(rootItem(-markShop txtId txtInfo txtName txtQuantity txtPrice imgPrice)) -panelNotice(txtNotice))",
     };
 

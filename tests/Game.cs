@@ -38,6 +38,14 @@ static class Game
         return name;
     }
 
+    /// <summary>Logs in and enters the given server's main screen with the account's character.</summary>
+    public static void Enter(string name, string pass = "pw", int server = 0)
+    {
+        Start();
+        Login(name, pass);
+        Run("choose drdServer " + server, "click btnSelect");
+    }
+
     public static string Notice() { return Get<UnityEngine.UI.Text>("txtNotice").text; }
 
     public static string Run(params string[] commands)

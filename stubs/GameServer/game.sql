@@ -13,6 +13,10 @@ CREATE TABLE Unit (Id INTEGER PRIMARY KEY, CharId INTEGER, Type INTEGER, Name TE
 -- Type: 1 battle, 2 system, 3 chat (S1 sent it).
 CREATE TABLE Mail (Id INTEGER PRIMARY KEY, Type INTEGER, Owner INTEGER, S1 INTEGER,
     CreatedAt TEXT DEFAULT (datetime('now', 'localtime')), Content TEXT);
+-- Type: 1 the server channel, 2 the guild channel.
+CREATE TABLE Chat (Id INTEGER PRIMARY KEY, Type INTEGER, CharId INTEGER, CreatedAt TEXT DEFAULT (datetime('now', 'localtime')), Content TEXT);
+-- Kind: 1 friends (a row each way), 2 S1 asked S2 to be friends, 3 S2 is S1's rival.
+CREATE TABLE Relation (S1 INTEGER, S2 INTEGER, Kind INTEGER, PRIMARY KEY (S1, S2, Kind));
 -- Currency: 'Gold' or 'Diamond'.
 CREATE TABLE Shop (Id INTEGER PRIMARY KEY, Item INTEGER, Quantity INTEGER, Price INTEGER, Currency TEXT);
 CREATE TABLE Setting (Notice TEXT);
@@ -55,3 +59,6 @@ INSERT INTO Mail (Type, Owner, S1, CreatedAt, Content) VALUES
     (1, 1, 2, '2026-12-01 10:00:00', 'Akira attacked you'), (1, 1, 3, '2026-12-02 11:00:00', 'You attacked Yumi'),
     (2, 1, NULL, '2026-12-01 09:00:00', 'Welcome, ninja!'), (2, 1, NULL, '2026-12-03 09:00:00', 'Server maintenance tonight'),
     (3, 1, 2, '2026-12-04 12:00:00', 'Hi Kenji, want to team up?'), (3, 1, 4, '2026-12-05 13:00:00', 'Thanks for the help!');
+INSERT INTO Chat (Type, CharId, CreatedAt, Content) VALUES (1, 2, '2026-12-05 08:00:00', 'Anyone up for a raid?'),
+    (1, 3, '2026-12-05 08:01:00', 'Count me in'), (2, 1, '2026-12-05 09:00:00', 'Guild war at nine'), (2, 4, '2026-12-05 09:02:00', 'Ready!');
+INSERT INTO Relation VALUES (1, 2, 1), (2, 1, 1), (1, 4, 1), (4, 1, 1), (3, 1, 2), (5, 1, 2), (1, 3, 3), (1, 5, 3);
