@@ -73,10 +73,7 @@ public class AccountTests
         Assert.NotNull(Player.FindScript("ScrMain"));
         Assert.Equal(" @Id = 1", Connect.param);
 
-        Game.Start();
-        string name = Game.NewName();
-        Game.Register(name, "pw");
-        Game.Login(name, "pw");
+        Game.NewAccount();
         Game.Run("click btnSelect");
         Assert.NotNull(Player.FindScript("ScrNewUser"));
     }
@@ -84,10 +81,7 @@ public class AccountTests
     [Fact]
     public void ChangePasswordChecksInputOldPasswordAndSevenDays()
     {
-        Game.Start();
-        string name = Game.NewName();
-        Game.Register(name, "old");
-        Game.Login(name, "old");
+        string name = Game.NewAccount("old");
         Game.Run("click btnToChangePass", "type ipfOldPass old", "type ipfNewPass new", "type ipfNewPass2 other", "click btnChangePass");
         Assert.Equal("Change password failed!", Game.Notice());
         Game.Run("type ipfOldPass wrong", "type ipfNewPass2 new", "click btnChangePass");
@@ -108,10 +102,7 @@ public class AccountTests
     [Fact]
     public void NewCharacterNeedsAFreeName()
     {
-        Game.Start();
-        string name = Game.NewName();
-        Game.Register(name, "pw");
-        Game.Login(name, "pw");
+        string name = Game.NewAccount();
         Game.Run("click btnSelect", "click btnNewUser");
         Assert.Equal("Create failed!", Game.Notice());
         Game.Run("type ipfName Kenji", "click btnNewUser");
@@ -124,10 +115,7 @@ public class AccountTests
     [Fact]
     public void SecondServerAfterGoingBackTalksToTheSecondServer()
     {
-        Game.Start();
-        string name = Game.NewName();
-        Game.Register(name, "pw");
-        Game.Login(name, "pw");
+        string name = Game.NewAccount();
         Game.Run("choose drdServer 0", "click btnSelect", "click btnBack", "choose drdServer 1", "click btnSelect");
         Game.Run("type ipfName " + name, "click btnNewUser");
         Assert.NotNull(Player.FindScript("ScrMain"));

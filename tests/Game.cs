@@ -27,13 +27,20 @@ static class Game
 
     public static void Login(string name, string pass) { Run("type ipfUNameL " + name, "type ipfPassL " + pass, "click btnLoginL"); }
 
-    /// <summary>A new account with a new character of the same name on the given server, ending on SceneMain.</summary>
-    public static string NewCharacter(int server = 0)
+    /// <summary>A new account, registered and logged in on a new start, ending on SceneSelectSv.</summary>
+    public static string NewAccount(string pass = "pw")
     {
         string name = NewName();
         Start();
-        Register(name, "pw");
-        Login(name, "pw");
+        Register(name, pass);
+        Login(name, pass);
+        return name;
+    }
+
+    /// <summary>A new account with a new character of the same name on the given server, ending on SceneMain.</summary>
+    public static string NewCharacter(int server = 0)
+    {
+        string name = NewAccount();
         Run("choose drdServer " + server, "click btnSelect", "type ipfName " + name, "click btnNewUser");
         return name;
     }

@@ -68,12 +68,7 @@ public static class Tds
         token.Write(new byte[] { 0x01, 0x74, 0x00, 0x00, 0x04 });
         BVarChar(token, "GameServer");
         token.Write(new byte[] { 0x10, 0x00, 0x03, 0xE8 });
-        MemoryStream reply = new MemoryStream();
-        reply.WriteByte(0xAD);
-        reply.Write(BitConverter.GetBytes((ushort)token.Length));
-        reply.Write(token.ToArray());
-        Done(reply, 0x00, 0, 0);
-        return reply.ToArray();
+        return Token(0xAD, token, 0x00);
     }
 
     /// <summary>The SQL text of a batch, after its ALL_HEADERS.</summary>
@@ -124,11 +119,17 @@ public static class Tds
         BVarChar(token, "GameServer");
         BVarChar(token, "");
         token.Write(BitConverter.GetBytes(1));
+        return Token(0xAA, token, 0x02);
+    }
+
+    // A token with its type and length, then DONE with the given status.
+    private static byte[] Token(byte type, MemoryStream token, ushort doneStatus)
+    {
         MemoryStream reply = new MemoryStream();
-        reply.WriteByte(0xAA);
+        reply.WriteByte(type);
         reply.Write(BitConverter.GetBytes((ushort)token.Length));
         reply.Write(token.ToArray());
-        Done(reply, 0x02, 0, 0);
+        Done(reply, doneStatus, 0, 0);
         return reply.ToArray();
     }
 
