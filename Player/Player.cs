@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.Reflection;
 using System.Text;
 using UnityEngine;
@@ -100,46 +102,40 @@ public static class Player
     public static GameObject Find(string path)
     {
         string[] parts = path.Split('/');
-        GameObject found = null;
-        for (int i = Runtime.Roots.Count - 1; i >= 0 && found == null; i--) found = Search(Runtime.Roots[i], parts[0]);
+        GameObject found = Objects().FirstOrDefault(o => o.name == parts[0]);
         for (int i = 1; i < parts.Length && found != null; i++)
         {
-            found = int.TryParse(parts[i], out int index) ? found.transform.GetChild(index).gameObject : Search(found, parts[i]);
+            found = int.TryParse(parts[i], out int index) ? found.transform.GetChild(index).gameObject : Objects(found).FirstOrDefault(o => o.name == parts[i]);
         }
         if (found == null) throw new ArgumentException("no object " + path);
         return found;
     }
 
-    private static GameObject Search(GameObject go, string name)
-    {
-        if (go.name == name) return go;
-        for (int i = 0; i < go.transform.childCount; i++)
-        {
-            GameObject found = Search(go.transform.GetChild(i).gameObject, name);
-            if (found != null) return found;
-        }
-        return null;
-    }
-
     public static MonoBehaviour FindScript(string type)
     {
-        for (int i = Runtime.Roots.Count - 1; i >= 0; i--)
+        foreach (GameObject go in Objects())
         {
-            MonoBehaviour script = FindScript(Runtime.Roots[i], type);
-            if (script != null) return script;
+            foreach (MonoBehaviour script in go.GetComponents<MonoBehaviour>()) if (script.GetType().Name == type) return script;
         }
         throw new ArgumentException("no script " + type);
     }
 
-    private static MonoBehaviour FindScript(GameObject go, string type)
+    // Every live object, the newest roots first, each before its children.
+    private static IEnumerable<GameObject> Objects()
     {
-        foreach (MonoBehaviour script in go.GetComponents<MonoBehaviour>()) if (script.GetType().Name == type) return script;
+        for (int i = Runtime.Roots.Count - 1; i >= 0; i--)
+        {
+            foreach (GameObject go in Objects(Runtime.Roots[i])) yield return go;
+        }
+    }
+
+    private static IEnumerable<GameObject> Objects(GameObject go)
+    {
+        yield return go;
         for (int i = 0; i < go.transform.childCount; i++)
         {
-            MonoBehaviour script = FindScript(go.transform.GetChild(i).gameObject, type);
-            if (script != null) return script;
+            foreach (GameObject child in Objects(go.transform.GetChild(i).gameObject)) yield return child;
         }
-        return null;
     }
 
     // One line an active object, indented under its parent and led by its child index, then what it shows.

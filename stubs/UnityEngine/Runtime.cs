@@ -19,7 +19,7 @@ namespace UnityEngine
         /// <summary>Builds the objects of the named scene; set by the host.</summary>
         public static Action<string> BuildScene;
 
-        public static IList<GameObject> Roots { get { return roots.AsReadOnly(); } }
+        public static readonly IList<GameObject> Roots = roots.AsReadOnly();
 
         private class Routine
         {
