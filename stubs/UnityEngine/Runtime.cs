@@ -114,6 +114,7 @@ namespace UnityEngine
             if (go.transform.parent == null) roots.Remove(go);
             else go.transform.parent.children.Remove(go.transform);
             MarkDestroyed(go);
+            started.RemoveAll(s => s.destroyed);
         }
 
         private static void MarkDestroyed(GameObject go)
@@ -121,7 +122,6 @@ namespace UnityEngine
             go.destroyed = true;
             foreach (Component c in go.components) c.destroyed = true;
             foreach (Transform child in go.transform.children) MarkDestroyed(child.gameObject);
-            started.RemoveAll(s => s.destroyed);
         }
 
         private static void Collect(GameObject go, List<MonoBehaviour> fresh)
