@@ -53,7 +53,8 @@ static class Game
         Run("choose drdServer " + server, "click btnSelect");
     }
 
-    public static string Notice() { return Get<UnityEngine.UI.Text>("txtNotice").text; }
+    public static string Text(string path) { return Get<UnityEngine.UI.Text>(path).text; }
+    public static string Notice() { return Text("txtNotice"); }
 
     public static string Run(params string[] commands)
     {
