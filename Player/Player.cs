@@ -138,7 +138,7 @@ public static class Player
         }
     }
 
-    // One line an active object, indented under its parent and led by its child index, then what it shows.
+    // One line an active object, indented under its parent and led by its child index, then what it shows and where it stands if not at 0,0.
     private static void Show(GameObject go, int depth, string label, StringBuilder text)
     {
         if (!go.activeSelf) return;
@@ -156,6 +156,8 @@ public static class Player
             if (c is AudioSource a) text.Append(a.isPlaying ? " playing" : " stopped");
         }
         if (go.transform.eulerAngles.z != 0) text.Append(" turned " + go.transform.eulerAngles.z);
+        Vector3 at = go.transform.position;
+        if (at.x != 0 || at.y != 0) text.Append(" at " + at.x.ToString(CultureInfo.InvariantCulture) + "," + at.y.ToString(CultureInfo.InvariantCulture));
         text.AppendLine();
         for (int i = 0; i < go.transform.childCount; i++) Show(go.transform.GetChild(i).gameObject, depth + 1, i + ":", text);
     }
