@@ -148,6 +148,7 @@ public class ScrBag : MonoBehaviour
             Destroy(panel2.GetChild(i).gameObject);
         }
         rootItem2.SetActive(true);
+        imgStar2.SetActive(true);
         x0 = rootItem2.transform.position.x;
         y0 = rootItem2.transform.position.y;
         x = x0;
@@ -238,6 +239,7 @@ public class ScrBag : MonoBehaviour
             Destroy(panel3.GetChild(i).gameObject);
         }
         rootItem3.SetActive(true);
+        imgStar3.SetActive(true);
         x0 = rootItem3.transform.position.x;
         y0 = rootItem3.transform.position.y;
         x = x0;
@@ -384,7 +386,8 @@ public class ScrBag : MonoBehaviour
         if (selectItem != null)
         {
             string quantity = selectItem.transform.GetChild(4).gameObject.GetComponent<Text>().text;
-            if (int.Parse(quantity) < int.Parse(ipfQuantity.text))
+            int typed;
+            if (int.TryParse(ipfQuantity.text, out typed) && int.Parse(quantity) < typed)
             {
                 ipfQuantity.text = quantity;
             }

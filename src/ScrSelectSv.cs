@@ -46,9 +46,9 @@ public class ScrSelectSv : MonoBehaviour
         }
         btnSelect.onClick.AddListener(delegate
         {
-            SvValue = int.Parse(drdValue[drdServer.value]);
             try
             {
+                SvValue = int.Parse(drdValue[drdServer.value]);
                 ConnectSv.Connect.SetSv(drdConn[drdServer.value]);
             }
             catch (Exception)

@@ -67,6 +67,9 @@ public class SocialTests
         Game.Run("click btnRefresh");
         Assert.Matches("Count me in\n<b>" + a + @"</b>\(.+\): hello all\n$", Game.Text("txtSv"));
         Assert.Matches("Ready!\n<b>" + a + @"</b>\(.+\): guild hi\n$", Game.Text("txtGuild"));
+        Connect.CloseConnect();
+        Game.Run("type ipfChat lost", "click btnEnter");
+        Assert.EndsWith(": guild hi\n", Game.Text("txtGuild"));
     }
 
     [Fact]

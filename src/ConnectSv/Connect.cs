@@ -55,6 +55,7 @@ namespace ConnectSv
             }
             catch (Exception)
             {
+                throw;
             }
         }
         //Return 1 Value

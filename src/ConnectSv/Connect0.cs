@@ -19,6 +19,7 @@ namespace ConnectSv
         public static void SetSv(string sv)
         {
             conStr = sv + "; User ID=player; Password=YOUR_DB_PASSWORD;";
+            CloseConnect();
             OpenConnect();
         }
 
@@ -46,13 +47,14 @@ namespace ConnectSv
         public static void Exec0(string sql)
         {
             // Requires OpenConnect or SetSv to have run first; any failure, including a null
-            // connection, is silently ignored.
+            // connection, reaches the caller.
             try
             {                
                 new SqlCommand(sql, con).ExecuteNonQuery();                                
             }
             catch (Exception)
             {
+                throw;
             }
         }
         //Return 1 Value
