@@ -151,7 +151,7 @@ public class ScrRelationship : MonoBehaviour
                 lvFriend.text = "Lv: " + data["Lv"].ToString();
                 vipFriend.text = "VIP: " + data["Vip"].ToString();
 
-                GameObject instance = Instantiate(itemFriend) as GameObject;
+                GameObject instance = Instantiate(itemFriend);
                 instance.transform.SetParent(panelFriend.transform, false);
                 instance.transform.position = new Vector2(x, y);
                 y -= 210;
@@ -191,7 +191,7 @@ public class ScrRelationship : MonoBehaviour
                 nameRequest.text = "Name: " + data["Name"].ToString();
                 lvRequest.text = "Lv: " + data["Lv"].ToString();
                 vipRequest.text = "VIP: " + data["Vip"].ToString();
-                GameObject instance = Instantiate(itemRequest) as GameObject;
+                GameObject instance = Instantiate(itemRequest);
                 instance.transform.SetParent(panelRequest.transform, false);
                 instance.transform.position = new Vector2(x, y);
                 y -= 210;
@@ -231,7 +231,7 @@ public class ScrRelationship : MonoBehaviour
                 nameRival.text = "Name: " + data["Name"].ToString();
                 lvRival.text = "Lv: " + data["Lv"].ToString();
                 vipRival.text = "VIP: " + data["Vip"].ToString();
-                GameObject instance = Instantiate(itemRival) as GameObject;
+                GameObject instance = Instantiate(itemRival);
                 instance.transform.SetParent(panelRival.transform, false);
                 instance.transform.position = new Vector2(x, y);
                 y -= 210;
@@ -274,7 +274,7 @@ public class ScrRelationship : MonoBehaviour
                 nameSearch.text = "Name: " + data["Name"].ToString();
                 lvSearch.text = "Lv: " + data["Lv"].ToString();
                 vipSearch.text = "VIP: " + data["Vip"].ToString();
-                GameObject instance = Instantiate(itemSearch) as GameObject;
+                GameObject instance = Instantiate(itemSearch);
                 instance.transform.SetParent(panelSearch.transform, false);
                 instance.transform.position = new Vector2(x, y);
                 y -= 210;

@@ -67,7 +67,7 @@ public class ScrShop : MonoBehaviour {
                 Sprite sprPrice = Resources.Load<Sprite>("Images/" + data["ImgPrice"].ToString());
                 imgPrice.sprite = sprPrice;
 
-                GameObject instance = Instantiate(rootItem) as GameObject;
+                GameObject instance = Instantiate(rootItem);
                 instance.transform.SetParent(panel.transform, false);
                 instance.transform.position = new Vector2(x, y);
 
