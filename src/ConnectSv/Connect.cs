@@ -78,9 +78,9 @@ namespace ConnectSv
             try
             {
                 sql = sql + param;
-                SqlDataAdapter day = new SqlDataAdapter(sql, con);
+                SqlDataAdapter adapter = new SqlDataAdapter(sql, con);
                 DataTable dt = new DataTable();
-                day.Fill(dt);
+                adapter.Fill(dt);
                 // An empty result throws here and yields null; any rows beyond the first are
                 // dropped.
                 return dt.Rows[0];
@@ -96,9 +96,9 @@ namespace ConnectSv
             try
             {
                 sql = sql + param;
-                SqlDataAdapter day = new SqlDataAdapter(sql, con);
+                SqlDataAdapter adapter = new SqlDataAdapter(sql, con);
                 DataTable dt = new DataTable();
-                day.Fill(dt);
+                adapter.Fill(dt);
                 return dt;
             }
             catch (Exception)
@@ -112,10 +112,10 @@ namespace ConnectSv
             try
             {
                 sql = sql + param;
-                SqlDataAdapter day = new SqlDataAdapter(sql, con);
+                SqlDataAdapter adapter = new SqlDataAdapter(sql, con);
                 DataSet ds = new DataSet();
                 // Each result set of the batch becomes its own table, in order.
-                day.Fill(ds);
+                adapter.Fill(ds);
                 return ds;
             }
             catch (Exception)

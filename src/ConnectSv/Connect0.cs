@@ -76,9 +76,9 @@ namespace ConnectSv
         {
             try
             {
-                SqlDataAdapter day = new SqlDataAdapter(sql, con);
+                SqlDataAdapter adapter = new SqlDataAdapter(sql, con);
                 DataTable dt = new DataTable();
-                day.Fill(dt);
+                adapter.Fill(dt);
                 // Only the first row is returned; an empty result throws here and yields null.
                 return dt.Rows[0];
             }
@@ -92,9 +92,9 @@ namespace ConnectSv
         {
             try
             {
-                SqlDataAdapter day = new SqlDataAdapter(sql, con);
+                SqlDataAdapter adapter = new SqlDataAdapter(sql, con);
                 DataTable dt = new DataTable();
-                day.Fill(dt);
+                adapter.Fill(dt);
                 return dt;
             }
             catch (Exception)
@@ -108,10 +108,10 @@ namespace ConnectSv
         {
             try
             {
-                SqlDataAdapter day = new SqlDataAdapter(sql, con);
+                SqlDataAdapter adapter = new SqlDataAdapter(sql, con);
                 DataSet ds = new DataSet();
                 // Each result set of the batch becomes its own table, in order.
-                day.Fill(ds);
+                adapter.Fill(ds);
                 return ds;
             }
             catch (Exception)
