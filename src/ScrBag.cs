@@ -422,13 +422,13 @@ public class ScrBag : MonoBehaviour
                 StartCoroutine(notice("Use Failed!"));
                 return;
             }
-            string kq = dt.Rows[0]["Result"].ToString();
-            if (kq == "0")
+            string result = dt.Rows[0]["Result"].ToString();
+            if (result == "0")
             {
                 StartCoroutine(notice("Use Failed!"));
                 return;
             }
-            else if (kq == "1")
+            else if (result == "1")
             {
                 StartCoroutine(notice("Done"));
             }
@@ -454,20 +454,20 @@ public class ScrBag : MonoBehaviour
     {
         if (itemId != "0")
         {
-            DataRow dt = ConnectSv.Connect.Exec2("EXECUTE dbo.P2Detail @Detail = " + itemId + ", @Type = " + type.ToString() + ",");
-            if (dt != null)
+            DataRow dr = ConnectSv.Connect.Exec2("EXECUTE dbo.P2Detail @Detail = " + itemId + ", @Type = " + type.ToString() + ",");
+            if (dr != null)
             {
-                txtDetailName.text = dt["Name"].ToString();
-                txtDetailLv.text = "Lv." + dt["Lv"].ToString();
-                txtDetailAtk.text = dt["Atk"].ToString();
-                txtDetailDef.text = dt["Def"].ToString();
-                Sprite sprt = Resources.Load<Sprite>("Images/" + dt["Img"].ToString());
+                txtDetailName.text = dr["Name"].ToString();
+                txtDetailLv.text = "Lv." + dr["Lv"].ToString();
+                txtDetailAtk.text = dr["Atk"].ToString();
+                txtDetailDef.text = dr["Def"].ToString();
+                Sprite sprt = Resources.Load<Sprite>("Images/" + dr["Img"].ToString());
                 imgDetailImg.sprite = sprt;
-                sprt = Resources.Load<Sprite>("Images/frame/" + dt["Star"].ToString());
+                sprt = Resources.Load<Sprite>("Images/frame/" + dr["Star"].ToString());
                 imgDetailFrame.sprite = sprt;
-                sprt = Resources.Load<Sprite>("Images/star/" + dt["Star"].ToString());
+                sprt = Resources.Load<Sprite>("Images/star/" + dr["Star"].ToString());
                 imgDetailStar.sprite = sprt;
-                sprt = Resources.Load<Sprite>("Images/attribute/" + dt["Attribute"].ToString());
+                sprt = Resources.Load<Sprite>("Images/attribute/" + dr["Attribute"].ToString());
                 imgDetailAttribute.sprite = sprt;
                 panelDetail.SetActive(true);
             }

@@ -47,11 +47,11 @@ public class ScrGallery : MonoBehaviour
         {
             // Set before cloning, so a copy containing this label keeps the number.
             txtName.text = i + "";
-            Image ds = Instantiate(item);
-            ds.transform.SetParent(panel.transform, false);
-            ds.transform.position = new Vector2(x,y);
+            Image newItem = Instantiate(item);
+            newItem.transform.SetParent(panel.transform, false);
+            newItem.transform.position = new Vector2(x,y);
             sp = Resources.Load<Sprite>("Images/ninja/head/" + i);
-            ds.sprite = sp;
+            newItem.sprite = sp;
             // Rows break on the image number, not a counter; starting at 69, one past a multiple
             // of 4, gives full rows of four (69–72, 73–76, …).
             if (i % 4 == 0)
@@ -75,11 +75,11 @@ public class ScrGallery : MonoBehaviour
         for (int i = 17; i < 80; i++)
         {
             txtName2.text = i + "";
-            Image ds = Instantiate(item2);
-            ds.transform.SetParent(panel2.transform, false);
-            ds.transform.position = new Vector2(x2, y2);
+            Image newItem = Instantiate(item2);
+            newItem.transform.SetParent(panel2.transform, false);
+            newItem.transform.position = new Vector2(x2, y2);
             sp = Resources.Load<Sprite>("Images/equip/" + i);
-            ds.sprite = sp;
+            newItem.sprite = sp;
             if (i % 4 == 0)
             {
                 x2 = x02;

@@ -56,16 +56,15 @@ public class ScrLogin : MonoBehaviour
                 return;
             }
 
-            string log = "0";
-            log = Connect0.Exec1("EXECUTE dbo.P1Login @UName = '" + Escape(ipfUNameL.text) + "', @Pass = '" + Escape(ipfPassL.text) + "'");
+            string result = Connect0.Exec1("EXECUTE dbo.P1Login @UName = '" + Escape(ipfUNameL.text) + "', @Pass = '" + Escape(ipfPassL.text) + "'");
 
-            if (log == "0")
+            if (result == "0")
             {
                 StartCoroutine(notice("Login failed!"));
                 return;
             }
 
-            if (log == "2")
+            if (result == "2")
             {
                 StartCoroutine(notice("Account is locked!"));
                 return;

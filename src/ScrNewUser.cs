@@ -26,8 +26,7 @@ public class ScrNewUser : MonoBehaviour
             }
             else
             {
-                string keyId = "0";
-                keyId = Connect.Exec1("EXECUTE dbo.P1NewUser @UName = '" + sqlText(PlayerPrefs.GetString("UName")) +
+                string keyId = Connect.Exec1("EXECUTE dbo.P1NewUser @UName = '" + sqlText(PlayerPrefs.GetString("UName")) +
                     "', @Name = '" + sqlText(ipfName.text) + "'," );
                 if (keyId == "0")
                 {

@@ -56,14 +56,14 @@ public class ScrSelectSv : MonoBehaviour
                 StartCoroutine(notice("Connect failed!"));
                 return;
             }
-            string kt = ConnectSv.Connect.Exec1("EXECUTE dbo.P1SelectSv @UName = '" + PlayerPrefs.GetString("UName").Replace("'", "''") + "',");
-            if (kt == "0")
+            string keyId = ConnectSv.Connect.Exec1("EXECUTE dbo.P1SelectSv @UName = '" + PlayerPrefs.GetString("UName").Replace("'", "''") + "',");
+            if (keyId == "0")
             {
                 SceneManager.LoadScene("SceneNewUser");
                 return;
             }
-            ConnectSv.Connect0.Exec1("EXECUTE dbo.P0SelectSv @UName = '" + PlayerPrefs.GetString("UName").Replace("'", "''") + "', @SvValue = " + SvValue + ", @Id = " + kt);
-            ConnectSv.Connect.param = " @Id = " + kt;
+            ConnectSv.Connect0.Exec1("EXECUTE dbo.P0SelectSv @UName = '" + PlayerPrefs.GetString("UName").Replace("'", "''") + "', @SvValue = " + SvValue + ", @Id = " + keyId);
+            ConnectSv.Connect.param = " @Id = " + keyId;
             SceneManager.LoadScene("SceneMain");
 
 
@@ -81,17 +81,16 @@ public class ScrSelectSv : MonoBehaviour
                 StartCoroutine(notice("Change password failed!"));
                 return;
             }
-            string kt = "0";
-            kt = ConnectSv.Connect0.Exec1("EXECUTE dbo.P1ChangePass @UName = '" + PlayerPrefs.GetString("UName").Replace("'", "''") + "', @Pass = '" +
+            string result = ConnectSv.Connect0.Exec1("EXECUTE dbo.P1ChangePass @UName = '" + PlayerPrefs.GetString("UName").Replace("'", "''") + "', @Pass = '" +
                 ipfOldPass.text.Replace("'", "''") + "', @Pass2 = '" + ipfNewPass.text.Replace("'", "''") + "'");
-            if (kt == "1")
+            if (result == "1")
             {
                 panelChangePass.SetActive(false);
                 panelSv.SetActive(true);
                 StartCoroutine(notice("Changed"));
                 return;
             }
-            if (kt == "2")
+            if (result == "2")
             {
                 StartCoroutine(notice("Password only be changed after 7 days!"));
                 return;
